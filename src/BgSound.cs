@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class BgSound : MonoBehaviour {
+	private Transform _thiTransform;
+	public AudioClip[] adc;
+	private AudioSource ads;
+	void Start () {
+
+		_thiTransform = transform;
+		ads = _thiTransform.gameObject.GetComponent<AudioSource>();
+		// Upper bound is exclusive, so only the first three clips are ever picked; adc needs at
+		// least three.
+		ads.clip = adc[Random.Range(0, 3)];
+		ads.Play();
+
+	}
+	void Update () {
+
+	}
+}
