@@ -112,10 +112,6 @@ public class BodyPlayer : MonoBehaviour {
 			{
 				spNew.depth = 5;
 			}
-			// Shows the stored best before it is updated, so a new record displays the previous
-			// value here.
-			lblBest.text = "" + s;
-
 			// Reads the score back from the label text; an empty label skips saving and posting.
 			if (lblyourScore.text != "" && s < float.Parse(lblyourScore.text))
 			{
@@ -123,6 +119,8 @@ public class BodyPlayer : MonoBehaviour {
 				FacebookFlippy.instance.PostScore(float.Parse(lblyourScore.text));
 
 			}
+			// Shows the best once it is saved, so a new record displays here.
+			lblBest.text = "" + PlayerPrefs.GetFloat("score");
 		}
 
 

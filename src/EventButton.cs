@@ -249,7 +249,7 @@ public class EventButton : MonoBehaviour {
 		Everyplay.PlayLastRecording();
 	}
 	void btLanguage(){
-		// Any stored value other than EN, including none, switches to KH.
+		// A stored EN switches to KH; any other value, including none, switches to EN.
 		if(PlayerPrefs.GetString ("Language") == "EN")
 		{
 			LanguageManager.instance.SwitchLanguage("KH");
