@@ -55,7 +55,7 @@ public static class Program
 			+ " panels " + string.Join (",", Engine.scene.Where (g => g.GetComponent<SpringPanel> () != null && OnScreen (g.transform)).Select (g => g.name))
 			+ " texts " + string.Join (" | ", Engine.scene.Where (g => g.GetComponent<UILabel> () != null && OnScreen (g.transform) && g.name != "lblScore" && g.name != "lblBest").Select (g => g.GetComponent<UILabel> ().text.Replace ("\n", " ")))
 			+ " runner " + player.position.x.ToString ("0.00") + " " + player.position.y.ToString ("0.00")
-			+ " camera " + GameObject.Find ("Main Camera").transform.position.x.ToString ("0.00") + (PlayerController._isGameOver ? " game over" : "");
+			+ " camera " + GameObject.Find ("Main Camera").transform.position.x.ToString ("0.00") + " background " + GameObject.Find ("Background").GetComponent<SpriteRenderer> ().sprite.name + (PlayerController._isGameOver ? " game over" : "");
 	}
 
 	static string Text (string label)
@@ -193,14 +193,16 @@ public static class Program
 		de.bg1Tag = Make ("bg1Tag", cam.transform, 15, 0).transform;
 		de.Bg2Tag = Make ("Bg2Tag", cam.transform, 28, 0).transform;
 
-		// The level: a row of floor tiles holding items, two of them an enemy; a ceiling over the
-		// path; three background layers.
+		// The level: a row of floor tiles, each holding two items on the path and one to jump for,
+		// two of them an enemy; a ceiling over the path; three background layers.
 		for (int i = 0; i < 10; i++) {
 			GameObject tile = Box (Make ("Floor" + i, null, 3.5f * (i - 1), -0.2652323f), 3.5f, 0.53f);
 			tile.tag = "tagFloor";
 			tile.AddComponent<FlooreFactory> ();
-			foreach (float x in i == 7 || i == 9 ? new[] { -0.8f, 0, 0.8f } : new[] { -0.8f, 0.8f })
-				Box (Make (x == 0 ? "Enemy" : "Item", tile.transform, x, 0.9f), 0.3f, 0.3f, 1, true).tag = x == 0 ? "tagEnemy" : "tagItem";
+			foreach (float x in new[] { -0.8f, 0, 0.8f })
+				Box (Make ("Item", tile.transform, x, x == 0 ? 2.5f : 0.9f), 0.3f, 0.3f, 1, true).tag = "tagItem";
+			if (i == 7 || i == 9)
+				Box (Make ("Enemy", tile.transform, 0, 0.9f), 0.3f, 0.3f, 1, true).tag = "tagEnemy";
 		}
 		Box (Make ("Ceiling", null, 7, 2.45f), 2, 0.5f);
 		GameObject bg = Box (Make ("Background", null, 0, 0, 25), 20, 10);

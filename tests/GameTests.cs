@@ -212,8 +212,8 @@ public class GameTests
 	[Fact]
 	public void TilesComeRoundAgainWithTheirItems ()
 	{
-		Do ("tap 0 0", "wait 2");
-		Transform tile = GameObject.Find ("Floor1").transform;
+		Do ("tap 0 0", "wait 2.5");
+		Transform tile = GameObject.Find ("Floor2").transform;
 		Assert.True (tile.position.x > 30);
 		Assert.True (tile.children.All (t => t.gameObject.activeSelf));
 		Do (Die);
