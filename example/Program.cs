@@ -1,6 +1,5 @@
 // The start: it plays the engine's part. It builds the game's scene in code, as the Unity scene
 // would hold it, runs frames, and takes taps from the commands typed on standard input (README).
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -204,7 +203,7 @@ public static class Program
 			if (i == 7 || i == 9)
 				Box (Make ("Enemy", tile.transform, 0, 0.9f), 0.3f, 0.3f, 1, true).tag = "tagEnemy";
 		}
-		Box (Make ("Ceiling", null, 7, 2.45f), 2, 0.5f);
+		Box (Make ("Ceiling", null, 4, 2.45f), 3, 0.5f);
 		GameObject bg = Box (Make ("Background", null, 0, 0, 25), 20, 10);
 		bg.tag = "tagBG";
 		bg.AddComponent<SpriteRenderer> ();

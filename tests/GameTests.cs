@@ -89,7 +89,8 @@ public class GameTests
 	{
 		Do ("tap 0 0", "wait 1.6", "tap 0 0", "wait 0.4", "down 0 0", "wait 2");
 		float y = Runner.y;
-		Assert.True (Do ("wait 0.6") != null && Runner.y < y);
+		Do ("wait 0.6");
+		Assert.True (Runner.y < y);
 		Do ("up", "wait 1.5", "tap 0 0");
 		Assert.Equal (2, log.ToString ().Split ("trJum1").Length - 1);
 	}
@@ -97,7 +98,7 @@ public class GameTests
 	[Fact]
 	public void CeilingDropsTheRunner ()
 	{
-		Do ("tap 0 0", "wait 0.9", "tap 0 0", "wait 0.3");
+		Do ("tap 0 0", "wait 0.35", "tap 0 0", "wait 0.3");
 		Assert.True (Runner.y < 1.71f);
 	}
 
