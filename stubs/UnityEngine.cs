@@ -32,7 +32,7 @@ namespace UnityEngine {
 
 	public struct RaycastHit { public Collider collider; }
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0, Above = 2, Below = 4 }
 
 	public static class Mathf {
 		// The critically damped spring: moves current toward target, keeping velocity between calls.
