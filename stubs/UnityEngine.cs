@@ -272,13 +272,12 @@ namespace UnityEngine {
 			p.Item2.gameObject.SendMessage (message, p.Item1);
 		}
 
-		static List<MonoBehaviour> Behaviours () {
-			return scene.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<MonoBehaviour> ()).Where (m => m.enabled).ToList ();
+		static IEnumerable<T> Active<T> () {
+			return scene.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<T> ()).ToList ();
 		}
 
-		internal static List<Collider> Colliders () {
-			return scene.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<Collider> ()).Where (c => c.enabled).ToList ();
-		}
+		static List<MonoBehaviour> Behaviours () { return Active<MonoBehaviour> ().Where (m => m.enabled).ToList (); }
+		internal static List<Collider> Colliders () { return Active<Collider> ().Where (c => c.enabled).ToList (); }
 
 		// Runs a coroutine to its next yield, then keeps it until it is due again.
 		internal static void Run (IEnumerator routine) {
