@@ -273,7 +273,7 @@ namespace UnityEngine {
 		}
 
 		static IEnumerable<T> Active<T> () {
-			return scene.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<T> ()).ToList ();
+			return scene.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<T> ());
 		}
 
 		static List<MonoBehaviour> Behaviours () { return Active<MonoBehaviour> ().Where (m => m.enabled).ToList (); }
