@@ -104,7 +104,7 @@ public class PlayerController : MonoBehaviour
 		
 		// On a ceiling hit, vertical speed is forced to -2.5 and any held jump ends, so the
 		// character drops away instead of sliding along it.
-		if(_myCharacter.collisionFlags==CollisionFlags.Above)
+		if((_myCharacter.collisionFlags & CollisionFlags.Above) != 0)
 		{
 			_velocity.y=0;
 			_velocity.y -=2.5f;
