@@ -11,8 +11,8 @@ public class BackGround : MonoBehaviour
 		{
 			// Hours 6 through 17 local time use the day sprite, the rest the night one; sp needs
 			// at least two entries.
-			int i = System.DateTime.Now.Hour;
-			if (i >= 6 && i <= 17)
+			int hour = System.DateTime.Now.Hour;
+			if (hour >= 6 && hour <= 17)
 			{
 				spr.sprite = sp[0];
 

@@ -5,13 +5,13 @@ public class CameraMove : MonoBehaviour {
 	public float smooth;
 	public Transform target;
 	public Vector2 velocity;
-    private float _xx;
+    private float _offsetX;
 
 	void Start ()
 	{
         _thisTransform = transform;
         // This offset is computed but the follow below uses a fixed 1.5 lead and y of 1 instead.
-        _xx = _thisTransform.position.x - target.position.x;
+        _offsetX = _thisTransform.position.x - target.position.x;
 	}
 
 	void Update ()
