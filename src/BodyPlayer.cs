@@ -182,9 +182,7 @@ public class BodyPlayer : MonoBehaviour {
 			}
 			
 			// Counts deaths across sessions in PlayerPrefs.
-			int a = PlayerPrefs.GetInt("dead");
-			a += 1;
-			PlayerPrefs.SetInt("dead", a);
+			PlayerPrefs.SetInt("dead", PlayerPrefs.GetInt("dead") + 1);
 
 
 
@@ -215,7 +213,7 @@ public class BodyPlayer : MonoBehaviour {
     IEnumerator wait()
     {
         yield return new WaitForSeconds(0.5f);
-        _thisTransform.parent.transform.localScale = new Vector3(0, 0, 0);
+        _thisTransform.parent.transform.localScale = Vector3.zero;
     }
 
 	IEnumerator waitPlayhaven()

@@ -26,7 +26,7 @@ public class EventButton : MonoBehaviour {
 	void OnClick(){
 		// The method called is the one whose name equals this GameObject's name, so renaming the
 		// object or a bt method breaks the button silently.
-		Invoke("" + gameObject.name, 0.01f);
+		Invoke(gameObject.name, 0.01f);
 		
 	}
 

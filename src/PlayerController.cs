@@ -248,8 +248,7 @@ public class PlayerController : MonoBehaviour
 				_gravity = 0;
 				_velocity.y = 0;
 				_isJum2 = true;
-				float a = 2;
-				StartCoroutine (jum2 (a));
+				StartCoroutine (jum2 (2));
 			} else if(!_isJum3) {
 				_ani.SetTrigger ("trJum3");
 				_jumSp = _jumpSpeed;
