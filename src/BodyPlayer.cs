@@ -49,7 +49,7 @@ public class BodyPlayer : MonoBehaviour {
 	/// <summary>
 	/// Thresholds are checked from highest down; below 10 the sprite is left unchanged.
 	/// </summary>
-	void setMedical(float n)
+	void setMedal(float n)
 	{
 		if (n >= 55)
 		{
@@ -157,7 +157,7 @@ public class BodyPlayer : MonoBehaviour {
 			// The animator sits on the parent, so this object must always have a parent.
 			_thisTransform.parent.gameObject.GetComponent<Animator>().SetTrigger("trDie");
 
-			setMedical(_score);
+			setMedal(_score);
 			setScore();
 
 			PlayerController._isGameOver = true;
